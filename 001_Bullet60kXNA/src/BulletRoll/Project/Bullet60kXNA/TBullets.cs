@@ -51,7 +51,7 @@ namespace Bullet60k
 			var t = o.Textures[2];
 
 			// 弾を描画
-			o.SpriteBatch.Begin(SpriteBlendMode.Additive);
+			o.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
 			Items.ForEach(id => Items.Data[id].Draw(o.SpriteBatch, t));
 			o.SpriteBatch.End();
 		}

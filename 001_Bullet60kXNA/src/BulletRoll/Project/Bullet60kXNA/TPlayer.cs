@@ -48,7 +48,7 @@ namespace Bullet60k
 			var t2 = o.Textures[1];
 
 			// 自機描画
-			o.SpriteBatch.Begin(SpriteBlendMode.Additive);
+			o.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
 			o.SpriteBatch.Draw(t, Pos, null, Color.White, 0, new Vector2(15, 20), 1, SpriteEffects.None, 0);
 
 			// ダメージエフェクト
