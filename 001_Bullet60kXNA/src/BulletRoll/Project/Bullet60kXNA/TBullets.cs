@@ -48,7 +48,7 @@ namespace Bullet60k
 
 		public override void Draw()
 		{
-			var t = o.Textures[2];
+			var t = o.Textures[(int)TBullet60k.TTextureID.Shot];
 
 			// 弾を描画
 			o.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);

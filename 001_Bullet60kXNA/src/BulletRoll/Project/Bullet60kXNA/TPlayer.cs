@@ -44,8 +44,8 @@ namespace Bullet60k
 
 		public override void Draw()
 		{
-			var t = o.Textures[0];
-			var t2 = o.Textures[1];
+			var t = o.Textures[(int)TBullet60k.TTextureID.Fighter];
+			var t2 = o.Textures[(int)TBullet60k.TTextureID.Light];
 
 			// 自機描画
 			o.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
