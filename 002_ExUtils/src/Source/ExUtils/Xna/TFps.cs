@@ -25,7 +25,7 @@ namespace ExUtils.Xna
         private readonly TimeSpan SampleSpan = TimeSpan.FromSeconds(1.0);
         private int DrawCount;
         private int UpdateCount;
-        private uint LastUpdateTime;
+        private int LastUpdateTime;
 
         public TFps(Game game)
             : base(game)
@@ -44,7 +44,7 @@ namespace ExUtils.Xna
 
             DrawCount = 0;
             UpdateCount = 0;
-            LastUpdateTime = (uint)Environment.TickCount;
+            LastUpdateTime = Environment.TickCount;
             base.Initialize();
         }
 
@@ -56,13 +56,13 @@ namespace ExUtils.Xna
 
         public override void Update(GameTime gameTime)
         {
-            if ((uint)(Environment.TickCount - (int)LastUpdateTime) > 1000u)
+            if ((uint)(Environment.TickCount - LastUpdateTime) > SampleSpan.TotalMilliseconds)
             {
                 DCount = DrawCount;
                 UCount = UpdateCount;
                 DrawCount = 0;
                 UpdateCount = 0;
-                LastUpdateTime = (uint)Environment.TickCount;
+                LastUpdateTime = Environment.TickCount;
             }
             UpdateCount += 1;
             base.Update(gameTime);
