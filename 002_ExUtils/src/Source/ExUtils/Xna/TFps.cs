@@ -72,10 +72,10 @@ namespace ExUtils.Xna
         {
             if (Show)
             {
-                var v2 = DrawString.Replace("%d", DCount.ToString());
-                v2 = v2.Replace("%u", UCount.ToString());
+                var text = DrawString.Replace("%d", DCount.ToString());
+                text = text.Replace("%u", UCount.ToString());
                 SpriteBatch.Begin();
-                SpriteBatch.DrawString(SpriteFont, v2, Pos, Color);
+                SpriteBatch.DrawString(SpriteFont, text, Pos, Color);
                 SpriteBatch.End();
             }
 
