@@ -19,12 +19,12 @@ namespace ExUtils.Xna
             Content = content;
         }
 
-        public void Load(string[] assertNameList)
+        public void Load(string[] assetNameList)
         {
-            Items = new T[assertNameList.Length];
-            for (var i = 0;i < assertNameList.Length;i++)
+            Items = new T[assetNameList.Length];
+            for (var i = 0;i < assetNameList.Length;i++)
             {
-                Items[i] = Content.Load<T>(assertNameList[i]);
+                Items[i] = Content.Load<T>(assetNameList[i]);
             }
         }
     }
