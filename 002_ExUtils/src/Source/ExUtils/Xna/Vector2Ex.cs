@@ -6,7 +6,7 @@ namespace ExUtils.Xna
     public static class Vector2Ex
     {
         /// <summary>
-        /// <paramref name="length "/>から出される<paramref name="rotate"/>方向のベクトルを計算する
+        /// <paramref name="length"/>から出される<paramref name="rotate"/>方向のベクトルを計算する
         /// </summary>
         public static Vector2 Roll(float length, float rotate)
         {
