@@ -55,7 +55,7 @@ namespace Bullet60k
 
 		protected override void Initialize()
 		{
-			Fps = new ExUtils.Xna.TFps(this);
+			Fps = new TFps(this);
 			Components.Add(Fps);
 
 			Key = new TGameKey();
